@@ -20,12 +20,9 @@ public static class Program
 		string line;
 		while (!Engine.quit && (line = Console.ReadLine()) != null)
 		{
-			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			if (words.Length == 0)
-				continue;
 			try
 			{
-				Command(words);
+				Command(line);
 			}
 			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
 			{
@@ -36,8 +33,10 @@ public static class Program
 		PlayerPrefs.Save();
 	}
 
-	static void Command(string[] words)
+	// One typed command, such as "tap 0 -2"
+	public static void Command(string line)
 	{
+		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		switch (words[0])
 		{
 		case "wait":
@@ -69,7 +68,7 @@ public static class Program
 	}
 
 	// Clicks the active button at the path, then runs one frame.
-	public static void Click(string path)
+	static void Click(string path)
 	{
 		GameObject target = GameObject.Find(path);
 		if (target && target.GetComponent<Button>())
@@ -82,7 +81,7 @@ public static class Program
 	}
 
 	// Each active object with a text, an image, a position on the canvas or a button.
-	public static void PrintScreen()
+	static void PrintScreen()
 	{
 		Console.WriteLine("--- screen ---");
 		foreach (Transform root in Engine.roots)
