@@ -44,16 +44,10 @@ public static class Program
 			break;
 		case "tap":
 			Input.mousePosition = new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0);
-			Engine.Press(true);
-			Engine.Frame();
-			Engine.Press(false);
-			Engine.Frame();
+			Hold(Engine.FrameTime);
 			break;
 		case "hold":
-			Engine.Press(true);
-			Engine.Run(float.Parse(words[1]));
-			Engine.Press(false);
-			Engine.Frame();
+			Hold(float.Parse(words[1]));
 			break;
 		case "click":
 			Click(words[1]);
@@ -65,6 +59,15 @@ public static class Program
 			Console.WriteLine(Usage);
 			break;
 		}
+	}
+
+	// Presses the button for the time given, then releases it for a frame.
+	static void Hold(float seconds)
+	{
+		Engine.Press(true);
+		Engine.Run(seconds);
+		Engine.Press(false);
+		Engine.Frame();
 	}
 
 	// Clicks the active button at the path, then runs one frame.
@@ -180,7 +183,7 @@ public static class Program
 		players.PlusHP = new float[] { 0, 10, 20, 25, 50 };
 		players.Characters = Array.ConvertAll(ids, id => Make("Player/" + id));
 
-		Add<TutorialBehavior>("Tutorial Control");
+		Add<TutorialBehavior>("TutorialControl");
 		SoundController sound = Add<SoundController>("Sound");
 		Add<AudioSource>("Sound");
 		sound.Sounds = Array.ConvertAll(Enum.GetNames<soundsGame>(), name => new AudioClip { name = name });
