@@ -33,7 +33,7 @@ public class GameOverController : MonoBehaviour {
 	/// </summary>
 	public void SetGameOver(int scoreInGame, bool isTapOnZombie)
 	{	
-		int ij;
+		int tipIndex;
 		if (scoreInGame>PlayerPrefs.GetInt("Score"))
 		{
 			PlayerPrefs.SetInt("Score",scoreInGame);
@@ -43,8 +43,8 @@ public class GameOverController : MonoBehaviour {
 
 			particleIfWin.SetActive(true);
 			
-			ij = Random.Range(0,3);
-			switch (ij){
+			tipIndex = Random.Range(0,3);
+			switch (tipIndex){
 			case 0: Tip.text = "Hold down Right button to build up power for a larger blast"; break;
 			case 1: Tip.text = "Collect 7 Gems to use Berserk Skill"; break;
 			case 2: Tip.text = "You could buy character in Shop"; break;
@@ -57,8 +57,8 @@ public class GameOverController : MonoBehaviour {
 		{
 			playSoundLose=false;
 			particleIfWin.SetActive(false);
-			ij = Random.Range(0,3);
-			switch (ij){
+			tipIndex = Random.Range(0,3);
+			switch (tipIndex){
 			case 0: Tip.text = "Hold down Right button to build up power for a larger blast"; break;
 			case 1: Tip.text = "Collect 7 Gems to use Berserk Skill"; break;
 			case 2: Tip.text = "You could buy character in Shop"; break;
