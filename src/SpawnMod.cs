@@ -13,7 +13,7 @@ public class SpawnMod : MonoBehaviour {
 	public List<GameObject> Obstacle;
 	private GameController gameController;
 	private PlayerBehaviour playerBehaviour;
-	private int y;
+	private int nextPrefab;
 
 	public float randomPositionMin = -1.2f;
 	public float randomPositionMax = 1.5f;
@@ -30,10 +30,10 @@ public class SpawnMod : MonoBehaviour {
 		// Prefabs are used in turn and wrap around. For example, 3 prefabs and 5 slots give
 		// prefabs 0,1,2,0,1.
 		for (int i = 0; i < maxSpawnObstacle; i ++){
-			GameObject spawnedObstacle = Instantiate(ObstaclePrefabList[y]) as GameObject;
-			y++;
-			if(y > ObstaclePrefabList.Length-1){
-				y = 0;
+			GameObject spawnedObstacle = Instantiate(ObstaclePrefabList[nextPrefab]) as GameObject;
+			nextPrefab++;
+			if(nextPrefab > ObstaclePrefabList.Length-1){
+				nextPrefab = 0;
 			}
 			Obstacle.Add (spawnedObstacle);
 			spawnedObstacle.SetActive(false);
