@@ -19,7 +19,7 @@ public class AutoHide : MonoBehaviour
     void Update()
     {
         if (gameController.GetCurrentState() == GameStates.TUTORIAL) {
-            gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2 (startPosition.x, startPosition.y);
+            gameObject.GetComponent<RectTransform>().anchoredPosition = startPosition;
         } else {
             // Outside the tutorial only y changes, set to 180, so horizontal moves made elsewhere
             // are kept.
